@@ -120,6 +120,117 @@ INSERT INTO permissions(permission_name, permitted_roles) VALUES
 
 DELIMITER //
 
+CREATE PROCEDURE GetAllUsers()
+BEGIN
+    SELECT u.id, u.username, u.first_name, u.last_name, u.date_registered, u.is_admin, u.is_active, u.password, u.salt,
+        (SELECT GROUP_CONCAT(r.role_name ORDER BY r.id) FROM user_roles ur JOIN roles r ON r.id = ur.role_id WHERE ur.user_id = u.id) AS roles
+    FROM users u ORDER BY u.username;
+END //
+
+CREATE PROCEDURE GetUser(IN UserId INT)
+BEGIN
+    SELECT u.id, u.username, u.first_name, u.last_name, u.date_registered, u.is_admin, u.is_active, u.password, u.salt,
+        (SELECT GROUP_CONCAT(r.role_name ORDER BY r.id) FROM user_roles ur JOIN roles r ON r.id = ur.role_id WHERE ur.user_id = u.id) AS roles
+    FROM users u WHERE u.id = UserId;
+END //
+
+CREATE PROCEDURE GetUserByUserName(IN Name VARCHAR(100))
+BEGIN
+    SELECT u.id, u.username, u.first_name, u.last_name, u.date_registered, u.is_admin, u.is_active, u.password, u.salt,
+        (SELECT GROUP_CONCAT(r.role_name ORDER BY r.id) FROM user_roles ur JOIN roles r ON r.id = ur.role_id WHERE ur.user_id = u.id) AS roles
+    FROM users u WHERE u.username = Name;
+END //
+
+CREATE PROCEDURE GetAllUserStoreDepartmentMappings()
+BEGIN
+    SELECT usd.user_id, usd.store_id, s.store_name, usd.department_id, d.department_name
+    FROM user_store_departments usd
+    JOIN stores s ON s.id = usd.store_id
+    LEFT JOIN departments d ON d.id = usd.department_id
+    ORDER BY usd.user_id, s.store_name, d.id;
+END //
+
+CREATE PROCEDURE SaveUser(IN UserId INT, IN Name VARCHAR(100), IN FirstName VARCHAR(100), IN LastName VARCHAR(100),
+    IN IsAdmin TINYINT(1), IN IsActive TINYINT(1), IN RegDate DATETIME, IN Pwd VARCHAR(255), IN Slt VARCHAR(255), OUT SavedUserId INT)
+BEGIN
+    IF UserId <= 0 THEN
+        INSERT INTO users(username, first_name, last_name, is_admin, is_active, date_registered, password, salt)
+        VALUES (Name, FirstName, LastName, IsAdmin, IsActive, RegDate, Pwd, IFNULL(Slt, ''));
+        SET SavedUserId = LAST_INSERT_ID();
+    ELSE
+        UPDATE users SET username = Name, first_name = FirstName, last_name = LastName, is_admin = IsAdmin, is_active = IsActive,
+            date_registered = RegDate, password = Pwd, salt = IFNULL(Slt, '')
+        WHERE id = UserId;
+        SET SavedUserId = UserId;
+    END IF;
+END //
+
+-- Only the stores the modifier may assign change: every store for an admin, else the stores the
+-- modifier manages (whole-store rows). The user's rows of other stores stay.
+CREATE PROCEDURE SaveUserStoreDepartmentMappings(IN UserId INT, IN ModifierUserId INT)
+BEGIN
+    DROP TEMPORARY TABLE IF EXISTS temp_tbl_assignable_stores;
+    CREATE TEMPORARY TABLE temp_tbl_assignable_stores(store_id INT PRIMARY KEY);
+    IF EXISTS (SELECT 1 FROM users WHERE id = ModifierUserId AND is_admin = 1) THEN
+        INSERT INTO temp_tbl_assignable_stores(store_id) SELECT id FROM stores;
+    ELSE
+        INSERT IGNORE INTO temp_tbl_assignable_stores(store_id)
+        SELECT store_id FROM user_store_departments WHERE user_id = ModifierUserId AND department_id IS NULL;
+    END IF;
+
+    DELETE FROM user_store_departments
+    WHERE user_id = UserId AND store_id IN (SELECT store_id FROM temp_tbl_assignable_stores);
+
+    INSERT INTO user_store_departments(user_id, store_id, department_id, modified_by, date_modified)
+    SELECT DISTINCT t.user_id, t.store_id, t.dept_id, ModifierUserId, NOW()
+    FROM temp_tbl_user_store_dept t JOIN temp_tbl_assignable_stores a ON a.store_id = t.store_id
+    WHERE t.user_id = UserId;
+
+    DROP TEMPORARY TABLE temp_tbl_assignable_stores;
+END //
+
+CREATE PROCEDURE RefreshRoleMappingForUser(IN UserId INT)
+BEGIN
+    DELETE FROM user_roles WHERE user_id = UserId;
+
+    INSERT INTO user_roles(user_id, role_id)
+    SELECT u.id, r.id FROM users u JOIN roles r ON r.role_name = 'Admin' WHERE u.id = UserId AND u.is_admin = 1;
+
+    INSERT INTO user_roles(user_id, role_id)
+    SELECT UserId, r.id FROM roles r
+    WHERE r.role_name = 'StoreManager'
+        AND EXISTS (SELECT 1 FROM user_store_departments WHERE user_id = UserId AND department_id IS NULL);
+
+    INSERT INTO user_roles(user_id, role_id)
+    SELECT DISTINCT UserId, r.id FROM roles r
+    JOIN departments d ON FIND_IN_SET(d.department_code, r.department_mapping) > 0
+    JOIN user_store_departments usd ON usd.department_id = d.id
+    WHERE usd.user_id = UserId;
+END //
+
+CREATE PROCEDURE GetRoles()
+BEGIN
+    SELECT id, role_name, department_mapping, is_store_specific FROM roles ORDER BY id;
+END //
+
+CREATE PROCEDURE GetPermissions()
+BEGIN
+    SELECT id, permission_name, permitted_roles FROM permissions ORDER BY id;
+END //
+
+-- The flags come as the text '0' or '1'.
+CREATE PROCEDURE GetStoreDepartmentMappingForUser(IN UserId INT)
+BEGIN
+    SELECT usd.user_id, usd.store_id, s.store_name, s.store_status, s.store_description,
+        usd.department_id, d.department_name, d.department_code, d.department_status,
+        CAST(d.allow_commissions AS CHAR) AS allow_commissions, CAST(d.track_sales AS CHAR) AS track_sales
+    FROM user_store_departments usd
+    JOIN stores s ON s.id = usd.store_id
+    LEFT JOIN departments d ON d.id = usd.department_id
+    WHERE usd.user_id = UserId
+    ORDER BY s.store_name, d.id;
+END //
+
 CREATE PROCEDURE GetStores()
 BEGIN
     SELECT id, store_name, store_description, store_status FROM stores ORDER BY store_name;
