@@ -431,10 +431,10 @@ namespace RalleVik.SalesManagement
                 tempTableQuery.Append("INSERT INTO temp_tbl_leaderboard(emp_id, emp_name, sales_normal, gross_profit, sales_parts, sales_labor, IOMCount, store, department, date, employee_id, store_id, department_id, billed_hours, clocked_hours) VALUES");
                 foreach (DailySalesEntry dailySales in dailySalesEntries)
                 {
-                    // Text values are escaped and quoted. Numeric values are written as they are,
-                    // and the date is written as yyyy-MM-dd to match the DATE column.
-                    tempTableQuery.Append(string.Format("('{0}','{1}',{2},{3},{4},{5}, {6},", EscapeSqlString(dailySales.EmployeeGivenId), EscapeSqlString(dailySales.EmployeeName), dailySales.SalesAmount, dailySales.GrossProfitAmount, dailySales.PartsWorkOrderSalesAmount, dailySales.LaborSalesAmount, dailySales.ItemOfMonthCount)
-                        + string.Format("'{0}','{1}','{2}',{3},{4},{5},{6},{7}),", EscapeSqlString(dailySales.StoreName), EscapeSqlString(dailySales.DepartmentName), dailySales.SalesDate.ToString("yyyy-MM-dd"), dailySales.EmployeeId, dailySales.StoreId, dailySales.DepartmentId, dailySales.BilledHours, dailySales.ClockedHours));
+                    // Text values are escaped and quoted. Numeric values are written with the
+                    // invariant culture, and the date is written as yyyy-MM-dd to match the DATE column.
+                    tempTableQuery.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, "('{0}','{1}',{2},{3},{4},{5}, {6},", EscapeSqlString(dailySales.EmployeeGivenId), EscapeSqlString(dailySales.EmployeeName), dailySales.SalesAmount, dailySales.GrossProfitAmount, dailySales.PartsWorkOrderSalesAmount, dailySales.LaborSalesAmount, dailySales.ItemOfMonthCount)
+                        + string.Format(System.Globalization.CultureInfo.InvariantCulture, "'{0}','{1}','{2}',{3},{4},{5},{6},{7}),", EscapeSqlString(dailySales.StoreName), EscapeSqlString(dailySales.DepartmentName), dailySales.SalesDate.ToString("yyyy-MM-dd"), dailySales.EmployeeId, dailySales.StoreId, dailySales.DepartmentId, dailySales.BilledHours, dailySales.ClockedHours));
                 }
                 // Every row tuple ends with a comma, so the last one is removed before the
                 // terminating semicolon. For example, two rows give "(...),(...)," and this
