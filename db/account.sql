@@ -120,25 +120,29 @@ INSERT INTO permissions(permission_name, permitted_roles) VALUES
 
 DELIMITER //
 
-CREATE PROCEDURE GetAllUsers()
+-- NULL matches any user id or name; roles are the user's role names joined by commas.
+CREATE PROCEDURE SelectUsers(IN UserId INT, IN Name VARCHAR(100))
 BEGIN
     SELECT u.id, u.username, u.first_name, u.last_name, u.date_registered, u.is_admin, u.is_active, u.password, u.salt,
         (SELECT GROUP_CONCAT(r.role_name ORDER BY r.id) FROM user_roles ur JOIN roles r ON r.id = ur.role_id WHERE ur.user_id = u.id) AS roles
-    FROM users u ORDER BY u.username;
+    FROM users u
+    WHERE (UserId IS NULL OR u.id = UserId) AND (Name IS NULL OR u.username = Name)
+    ORDER BY u.username;
+END //
+
+CREATE PROCEDURE GetAllUsers()
+BEGIN
+    CALL SelectUsers(NULL, NULL);
 END //
 
 CREATE PROCEDURE GetUser(IN UserId INT)
 BEGIN
-    SELECT u.id, u.username, u.first_name, u.last_name, u.date_registered, u.is_admin, u.is_active, u.password, u.salt,
-        (SELECT GROUP_CONCAT(r.role_name ORDER BY r.id) FROM user_roles ur JOIN roles r ON r.id = ur.role_id WHERE ur.user_id = u.id) AS roles
-    FROM users u WHERE u.id = UserId;
+    CALL SelectUsers(COALESCE(UserId, 0), NULL);
 END //
 
 CREATE PROCEDURE GetUserByUserName(IN Name VARCHAR(100))
 BEGIN
-    SELECT u.id, u.username, u.first_name, u.last_name, u.date_registered, u.is_admin, u.is_active, u.password, u.salt,
-        (SELECT GROUP_CONCAT(r.role_name ORDER BY r.id) FROM user_roles ur JOIN roles r ON r.id = ur.role_id WHERE ur.user_id = u.id) AS roles
-    FROM users u WHERE u.username = Name;
+    CALL SelectUsers(NULL, COALESCE(Name, ''));
 END //
 
 CREATE PROCEDURE GetAllUserStoreDepartmentMappings()
