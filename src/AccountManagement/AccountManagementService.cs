@@ -116,7 +116,7 @@ namespace RalleVik.AccountManagement
         {
             // Rehashes the given password with the user's stored salt and compares against the
             // stored hash as text.
-            var passwordHash = DocmoAuthSecurityProvider.ComputeHash(Encoding.UTF8.GetBytes(plainTextPassword), Encoding.UTF8.GetBytes(user.Salt));
+            var passwordHash = DocmoAuthSecurityProvider.ComputeHash(Encoding.UTF8.GetBytes(plainTextPassword), Encoding.UTF8.GetBytes(user.Salt ?? string.Empty));
             return passwordHash == user.Password;
         }
 

@@ -149,9 +149,12 @@ namespace RalleVik.AccountManagement
                     // keeping the session matching what is stored.
                     ApplicationSession.LoggedInUser.Password = editingUser.Password;
                     ApplicationSession.LoggedInUser.Salt = editingUser.Salt;
-                    eventAggregator.Publish<HideBusyEvent>(null);
-                    messageBoxService?.ShowAlert("Error updating password");
-                    logService?.LogError(nameof(SavePasswordAsync), ex);
+                    Dispatcher.Invoke(() =>
+                    {
+                        eventAggregator.Publish<HideBusyEvent>(null);
+                        messageBoxService?.ShowAlert("Error updating password");
+                        logService?.LogError(nameof(SavePasswordAsync), ex);
+                    });
                 }
             });
         }

@@ -103,7 +103,7 @@ namespace RalleVik.AccountManagement {
                     } else {
                         var user = await this.accountManagementService.ValidateUserCredentialsAsync(this.UserName, this.Password);
                         if (user != null) {
-                            this.permissionManagementService.LoadUserRoles(user);
+                            await this.permissionManagementService.LoadUserRoles(user);
                             await this.permissionManagementService.LoadStoreDepartmentMappingForUser(user);
                         }
                         Dispatcher.Invoke(() => {

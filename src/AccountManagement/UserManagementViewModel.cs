@@ -568,9 +568,12 @@ namespace RalleVik.AccountManagement
                 }
                 catch (Exception ex)
                 {
-                    eventAggregator.Publish<HideBusyEvent>(null);
-                    messageBoxService?.ShowAlert("Error saving users");
-                    logService?.LogError(nameof(SaveUserAsync), ex);
+                    Dispatcher.Invoke(() =>
+                    {
+                        eventAggregator.Publish<HideBusyEvent>(null);
+                        messageBoxService?.ShowAlert("Error saving users");
+                        logService?.LogError(nameof(SaveUserAsync), ex);
+                    });
                 }
             });
         }
@@ -663,9 +666,12 @@ namespace RalleVik.AccountManagement
                     // what is stored.
                     this.SelectedUser.Password = this.editingUser.Password;
                     this.SelectedUser.Salt = this.editingUser.Salt;
-                    eventAggregator.Publish<HideBusyEvent>(null);
-                    messageBoxService?.ShowAlert("Error updating password");
-                    logService?.LogError(nameof(SavePasswordAsync), ex);
+                    Dispatcher.Invoke(() =>
+                    {
+                        eventAggregator.Publish<HideBusyEvent>(null);
+                        messageBoxService?.ShowAlert("Error updating password");
+                        logService?.LogError(nameof(SavePasswordAsync), ex);
+                    });
                 }
             });
         }

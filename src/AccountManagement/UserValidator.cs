@@ -67,15 +67,14 @@ namespace RalleVik.AccountManagement
                 result.AddError("Username cannot be empty");
 
             // The username lookup runs only when the earlier checks passed, so it is never made
-            // with an empty username. It also runs only for users not yet saved, that is with an
-            // Id of zero or less, so saved users skip the duplicate check.
-            if(result.IsValid && user.Id <= 0)
+            // with an empty username.
+            if(result.IsValid)
             {
                 User duplicateUser = await this.accountManagementService.GetUserByUserNameAsync(user.UserName);
 
-                // Any user returned for the name counts as a duplicate, since this path is reached
-                // only for unsaved users.
-                if (duplicateUser != null)
+                // Any other user returned for the name counts as a duplicate; a saved user finds
+                // itself under its own name.
+                if (duplicateUser != null && duplicateUser.Id != user.Id)
                     result.AddError("The username is already in use. Please try a different one");
             }
                 

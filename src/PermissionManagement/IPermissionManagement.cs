@@ -76,7 +76,7 @@ namespace RalleVik.PermissionManagement
         /// Loads the roles and permission for the given user.
         /// </summary>
         /// <param name="user">User instance to load roles and permissions.</param>
-        void LoadUserRoles(AccountManagement.User user);
+        Task LoadUserRoles(AccountManagement.User user);
 
         /// <summary>
         /// Loads all the store and departments the given user belongs to.

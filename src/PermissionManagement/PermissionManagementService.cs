@@ -83,7 +83,7 @@ namespace RalleVik.PermissionManagement
             }
         }
 
-        public async void LoadUserRoles(User user)
+        public async Task LoadUserRoles(User user)
         {
             // A user with no role string keeps their existing Roles list unchanged.
             if (!string.IsNullOrEmpty(user.RolesStr))
@@ -189,9 +189,9 @@ namespace RalleVik.PermissionManagement
             foreach (var role in distinctSpecificRoles)
             {
                 List<Store> stores = new List<Store>();
-                // A role with no department mapping has null AssociatedDepartmentCodes, and
-                // Contains on it would throw.
-                Func<UserStoreDeptMappingDTO, bool> predicate = usd => role.AssociatedDepartmentCodes.Contains(usd.DeptCode);
+                // A role with no department mapping has null AssociatedDepartmentCodes and matches
+                // no row.
+                Func<UserStoreDeptMappingDTO, bool> predicate = usd => role.AssociatedDepartmentCodes?.Contains(usd.DeptCode) == true;
                 AddStoresToUserFromMappingDtoCollection(userStoreDeptMappings, stores, predicate);
                 user.StoresWithSpecificRoles.Add(role.RoleName, stores);
             }

@@ -451,16 +451,16 @@ namespace RalleVik.SalesManagement
 
             // This step must run after the temporary table is filled and before the save
             // procedure. It clears the stored rows for the date, store and department taken from
-            // the first entry.
+            // the first entry; with no entries the key is null and nothing is deleted or saved.
             var queryOptionsDailySalesDelete = new DocmoQueryOptions
             {
                 IsProcedure = true,
                 QueryString = "DeleteDailySalesEntry",
                 InputParams = new Dictionary<string, object>
                 {
-                    { "SalesDate", dailySalesEntries.First().SalesDate.ToString("yyyy-MM-dd") },
-                    { "StoreId", dailySalesEntries.First().StoreId },
-                    { "DeptId", dailySalesEntries.First().DepartmentId }
+                    { "SalesDate", dailySalesEntries.FirstOrDefault()?.SalesDate.ToString("yyyy-MM-dd") },
+                    { "StoreId", dailySalesEntries.FirstOrDefault()?.StoreId },
+                    { "DeptId", dailySalesEntries.FirstOrDefault()?.DepartmentId }
                 }
             };
             // This procedure receives no input parameters. It runs last, after the temporary table

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Docmo_Common.Infrastructure;
+using Docmo_Common.Infrastructure.Services;
 using RalleVik.AccountManagement;
 using Xunit;
 
@@ -93,6 +94,17 @@ namespace RalleVik.Tests.AccountManagement
 
             Assert.NotNull(await bootstrapper.AccountManagementService.ValidateUserCredentialsAsync(user.UserName, "pw-new"));
             Assert.Null(await bootstrapper.AccountManagementService.ValidateUserCredentialsAsync(user.UserName, "pw-old"));
+
+            // A failed save reports on the thread that made the view model.
+            var uiContext = System.Threading.SynchronizationContext.Current;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new SendingContext());
+            var offline = new Bootstrapper(Environment.GetEnvironmentVariable("RALLEVIK_TEST_DB") + ";Password=wrong", messages, new LogService());
+            System.Threading.SynchronizationContext.SetSynchronizationContext(uiContext);
+            bool hiddenOnViewModelThread = false;
+            offline.EventAggregator.Subscribe<HideBusyEvent>(e => hiddenOnViewModelThread = SendingContext.Inside);
+            viewModel = offline.ChangePasswordViewModel;
+            Assert.Equal("Alert: Error updating password", save("pw-new", "pw-third", "pw-third"));
+            Assert.True(hiddenOnViewModelThread);
         }
 
         [Fact]

@@ -64,24 +64,29 @@ namespace RalleVik.Tests.AccountManagement
             var admin = await bootstrapper.AddUserAsync("pw-admin", true, 0);
             var manager = await bootstrapper.AddUserAsync("pw", false, admin.Id, (firstStore, null), (secondStore, Constants.SERVICE_DEPARTMENT_CODE));
             var clerk = await bootstrapper.AddUserAsync("pw", false, admin.Id, (firstStore, Constants.INVENTORY_DEPARTMENT_CODE), (secondStore, Constants.SERVICE_DEPARTMENT_CODE));
-            var permissions = bootstrapper.PermissionManagementService;
+            string blankRole = TestBootstrap.UniqueName("Blank");
+            await bootstrapper.QueryAsync("INSERT INTO roles(role_name, department_mapping, is_store_specific) VALUES(@Name, NULL, 1); INSERT INTO user_roles(user_id, role_id) VALUES(@UserId, LAST_INSERT_ID());",
+                ("Name", blankRole), ("UserId", clerk.Id));
+            // Not started: LoadUserRoles loads the roles itself before the mappings are read.
+            var permissions = new Bootstrapper(System.Environment.GetEnvironmentVariable("RALLEVIK_TEST_DB"), new RecordingMessageBoxService(), new Docmo_Common.Infrastructure.Services.LogService()).PermissionManagementService;
             var defaults = new[] { "General Merchandise", "Parts OTC", "Service", "Online", "Technician" };
 
             var managerUser = await bootstrapper.AccountManagementService.GetUserByIdAsync(manager.Id);
-            permissions.LoadUserRoles(managerUser);
+            await permissions.LoadUserRoles(managerUser);
             await permissions.LoadStoreDepartmentMappingForUser(managerUser);
             Assert.Equal(defaults, managerUser.AssociatedLeaderboardDepartments.Select(d => d.DepartmentName));
             Assert.Equal(defaults, managerUser.AssociatedStorewiseLeaderboardDepartments[firstStore].Select(d => d.DepartmentName));
             Assert.Equal(new[] { "Service" }, managerUser.AssociatedStorewiseLeaderboardDepartments[secondStore].Select(d => d.DepartmentName));
 
             var clerkUser = await bootstrapper.AccountManagementService.GetUserByIdAsync(clerk.Id);
-            permissions.LoadUserRoles(clerkUser);
+            await permissions.LoadUserRoles(clerkUser);
             await permissions.LoadStoreDepartmentMappingForUser(clerkUser);
             Assert.Equal(new[] { "General Merchandise", "Service" }, clerkUser.AssociatedLeaderboardDepartments.Select(d => d.DepartmentName).OrderBy(n => n));
             Assert.Equal(new[] { "General Merchandise" }, clerkUser.AssociatedStorewiseLeaderboardDepartments[firstStore].Select(d => d.DepartmentName));
             Assert.Equal(new[] { firstStore }, clerkUser.AssociatedInventoryStores.Select(s => s.Id));
             Assert.True(clerkUser.HasRoleInStore(Constants.INVENTORY_MANAGER_ROLE_NAME, firstStoreName));
             Assert.Empty(clerkUser.ManagedStores);
+            Assert.Empty(clerkUser.StoresWithSpecificRoles[blankRole]);
         }
 
         [Fact]
@@ -110,6 +115,9 @@ namespace RalleVik.Tests.AccountManagement
             viewModel.SelectedUser.UserName = admin.UserName;
             Assert.Equal("Error: The username is already in use. Please try a different one", save("pw-1", "pw-1"));
             Assert.True(bootstrapper.UserValidator.Validate(admin).IsValid);
+            var other = await bootstrapper.AddUserAsync("pw-other", false, admin.Id);
+            other.UserName = admin.UserName;
+            Assert.Equal(new[] { "The username is already in use. Please try a different one" }, bootstrapper.UserValidator.Validate(other).ErrorMessages);
         }
     }
 }

@@ -75,4 +75,19 @@ namespace RalleVik.Tests.AccountManagement
             TestBootstrap.WaitFor(() => hidden > 0, "HideBusyEvent");
         }
     }
+
+    /// <summary>
+    /// Runs sent work at once and tells whether the current thread is inside such a send, i.e.
+    /// whether a view model made under it marshalled the work back.
+    /// </summary>
+    public class SendingContext : System.Threading.SynchronizationContext
+    {
+        [System.ThreadStatic] public static bool Inside;
+
+        public override void Send(System.Threading.SendOrPostCallback d, object state)
+        {
+            Inside = true;
+            try { d(state); } finally { Inside = false; }
+        }
+    }
 }

@@ -112,6 +112,7 @@ namespace RalleVik.Tests.SalesManagement
             try { await data.SaveDailySalesAsync(new List<DailySalesEntry> { Day(From, ann, 120.5, 30) }); }
             finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
             await data.SaveDailySalesAsync(new List<DailySalesEntry> { Day(From.AddDays(1), ann, 80, 10), Day(From.AddDays(1), bo, 300, 90) });
+            await data.SaveDailySalesAsync(new List<DailySalesEntry>());
 
             var day = (await data.GetDailySalesDataAsync(From, storeId, 6)).Tables[0].ToList<DailySalesEntry>().Single();
             Assert.Equal((ann, "N " + ann, 120.5, 30.0, 1, storeName, "GM", From), (day.EmployeeGivenId, day.EmployeeName, day.SalesAmount, day.GrossProfitAmount, day.ItemOfMonthCount, day.StoreName, day.DepartmentName, day.SalesDate));
