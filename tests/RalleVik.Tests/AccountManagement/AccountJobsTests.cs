@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Docmo_Common.Infrastructure;
 using Docmo_Common.Infrastructure.Services;
@@ -96,10 +97,10 @@ namespace RalleVik.Tests.AccountManagement
             Assert.Null(await bootstrapper.AccountManagementService.ValidateUserCredentialsAsync(user.UserName, "pw-old"));
 
             // A failed save reports on the thread that made the view model.
-            var uiContext = System.Threading.SynchronizationContext.Current;
-            System.Threading.SynchronizationContext.SetSynchronizationContext(new SendingContext());
+            var uiContext = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new SendingContext());
             var offline = new Bootstrapper(Environment.GetEnvironmentVariable("RALLEVIK_TEST_DB") + ";Password=wrong", messages, new LogService());
-            System.Threading.SynchronizationContext.SetSynchronizationContext(uiContext);
+            SynchronizationContext.SetSynchronizationContext(uiContext);
             bool hiddenOnViewModelThread = false;
             offline.EventAggregator.Subscribe<HideBusyEvent>(e => hiddenOnViewModelThread = SendingContext.Inside);
             viewModel = offline.ChangePasswordViewModel;

@@ -1,4 +1,5 @@
 using System.Linq;
+using Docmo_Common.Infrastructure.Services;
 using System.Threading.Tasks;
 using RalleVik.AccountManagement;
 using Xunit;
@@ -68,7 +69,7 @@ namespace RalleVik.Tests.AccountManagement
             await bootstrapper.QueryAsync("INSERT INTO roles(role_name, department_mapping, is_store_specific) VALUES(@Name, NULL, 1); INSERT INTO user_roles(user_id, role_id) VALUES(@UserId, LAST_INSERT_ID());",
                 ("Name", blankRole), ("UserId", clerk.Id));
             // Not started: LoadUserRoles loads the roles itself before the mappings are read.
-            var permissions = new Bootstrapper(System.Environment.GetEnvironmentVariable("RALLEVIK_TEST_DB"), new RecordingMessageBoxService(), new Docmo_Common.Infrastructure.Services.LogService()).PermissionManagementService;
+            var permissions = new Bootstrapper(System.Environment.GetEnvironmentVariable("RALLEVIK_TEST_DB"), new RecordingMessageBoxService(), new LogService()).PermissionManagementService;
             var defaults = new[] { "General Merchandise", "Parts OTC", "Service", "Online", "Technician" };
 
             var managerUser = await bootstrapper.AccountManagementService.GetUserByIdAsync(manager.Id);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Docmo_Common.Infrastructure;
 using Docmo_Common.Wpf.Lib;
@@ -80,11 +81,11 @@ namespace RalleVik.Tests.AccountManagement
     /// Runs sent work at once and tells whether the current thread is inside such a send, i.e.
     /// whether a view model made under it marshalled the work back.
     /// </summary>
-    public class SendingContext : System.Threading.SynchronizationContext
+    public class SendingContext : SynchronizationContext
     {
         [System.ThreadStatic] public static bool Inside;
 
-        public override void Send(System.Threading.SendOrPostCallback d, object state)
+        public override void Send(SendOrPostCallback d, object state)
         {
             Inside = true;
             try { d(state); } finally { Inside = false; }
