@@ -181,7 +181,7 @@ namespace RalleVik.AccountManagement
                 Password = Password,
                 Salt = Salt,
                 Roles = Roles?.ToList(), // Creates a new list with same role objects
-                StoresWithSpecificRoles = StoresWithSpecificRoles?.ToDictionary(entry => entry.Key.ToString(), entry => entry.Value.ToList()),
+                StoresWithSpecificRoles = StoresWithSpecificRoles?.ToDictionary(entry => entry.Key, entry => entry.Value.ToList()),
                 AssociatedStores = AssociatedStores?.ToList(),
                 ManagedStores = ManagedStores?.ToList(),
                 AssociatedLeaderboardStores = AssociatedLeaderboardStores?.ToList(),

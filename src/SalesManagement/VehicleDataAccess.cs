@@ -387,7 +387,7 @@ namespace RalleVik.SalesManagement
 
             // If the existing id was 0, the input parameter was passed with the value 0, and so the output parameter will contain the saved id
             if (vehicleSalesEntry.Id <= 0)
-                vehicleSalesEntry.Id = Convert.ToInt32(((Dictionary<string, object>)queryOptions.OutputParams).First().Value);
+                vehicleSalesEntry.Id = Convert.ToInt32(queryOptions.OutputParams.First().Value);
         }
 
         /// <summary>
@@ -569,7 +569,7 @@ namespace RalleVik.SalesManagement
 
             // If the existing id was 0, the input parameter was passed with the value 0, and so the output parameter will contain the saved id
             if (citAlertMessage.Id <= 0)
-                citAlertMessage.Id = Convert.ToInt32(((Dictionary<string, object>)queryOptions.OutputParams).First().Value);
+                citAlertMessage.Id = Convert.ToInt32(queryOptions.OutputParams.First().Value);
         }
 
         /// <summary>
