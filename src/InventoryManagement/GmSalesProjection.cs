@@ -40,7 +40,7 @@ namespace RalleVik.InventoryManagement
             get
             {
                 // Default increase is 0.001 when this row is not the projected_increase field.
-                return ProjectionFieldName == "projected_increase" ? ProjectionValue : 0.001;
+                return ProjectionFieldName == "projected_increase" ? ProjectionValue : Constants.OTB_PROJECTED_INCREASE_DEFAULT;
             }
         }
 
@@ -50,7 +50,7 @@ namespace RalleVik.InventoryManagement
             {
                 // Default margin is 0.465 and default turns 3.5, used the same way as the increase
                 // default.
-                return ProjectionFieldName == "projected_margin" ? ProjectionValue : 0.465;
+                return ProjectionFieldName == "projected_margin" ? ProjectionValue : Constants.OTB_PROJECTED_MARGIN_DEFAULT;
             }
         }
 
@@ -58,7 +58,7 @@ namespace RalleVik.InventoryManagement
         {
             get
             {
-                return ProjectionFieldName == "projected_turns" ? ProjectionValue : 3.5;
+                return ProjectionFieldName == "projected_turns" ? ProjectionValue : Constants.OTB_PROJECTED_TURNS_DEFAULT;
             }
         }
 
