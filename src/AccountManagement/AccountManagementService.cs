@@ -51,11 +51,11 @@ namespace RalleVik.AccountManagement
         public async Task<List<UserStoreDepartmentMapping>> GetUserStoreDepartmentMappingsAsync()
         {
             // The two reads are started together and awaited as a pair so they run concurrently.
-            var userStoreDepartmentMappings = accountDataAccess.GetUserStoreDepartmentMappingsAsync();
+            var userStoreDepartmentMappingsTask = accountDataAccess.GetUserStoreDepartmentMappingsAsync();
             var allDepartmentsTask = departmentManagementService.GetDepartmentsAsync();
-            await Task.WhenAll(userStoreDepartmentMappings, allDepartmentsTask);
+            await Task.WhenAll(userStoreDepartmentMappingsTask, allDepartmentsTask);
 
-            var mappingsDataTable = userStoreDepartmentMappings.Result;
+            var mappingsDataTable = userStoreDepartmentMappingsTask.Result;
             var allDepartments = allDepartmentsTask.Result;
 
             var mappingDtos = mappingsDataTable.ToList<UserStoreDepartmentDto>();

@@ -404,13 +404,13 @@ namespace RalleVik.AccountManagement
         private ObservableCollection<UserStoreDepartmentMapping> GetDefaultStoreDepartmentMappings()
         {
             var newMappingCollection = new ObservableCollection<UserStoreDepartmentMapping>();
-            List<Store> retailers = (ApplicationSession.LoggedInUser.IsAdmin) ? stores.ToList() : ApplicationSession.LoggedInUser.ManagedStores.ToList();
+            List<Store> assignableStores = (ApplicationSession.LoggedInUser.IsAdmin) ? stores.ToList() : ApplicationSession.LoggedInUser.ManagedStores.ToList();
 
-            foreach (var retailer in retailers)
+            foreach (var store in assignableStores)
             {
                 var mapping = new UserStoreDepartmentMapping()
                 {
-                    Store = retailer,
+                    Store = store,
                     Departments = this.departments.ToList(),
                     DepartmentSelections = new ObservableCollection<EntitySelection<Department>>(this.departments.Select(d => new EntitySelection<Department>() { Entity = d }))
                 };

@@ -530,12 +530,12 @@ namespace RalleVik.InventoryManagement
                 tempTableQuery.Append(";");
             }
 
-            DocmoQueryOptions queryOptionsGmSalesProjectionDataUpdateTemp = new DocmoQueryOptions()
+            DocmoQueryOptions queryOptionsOtbSalesDataUpdateTemp = new DocmoQueryOptions()
             {
                 QueryString = tempTableQuery.ToString()
             };
 
-            DocmoQueryOptions queryOptionsGmSalesProjectionDataSave = new DocmoQueryOptions()
+            DocmoQueryOptions queryOptionsOtbSalesDataSave = new DocmoQueryOptions()
             {
                 IsProcedure = true,
                 QueryString = "SaveOTBSalesData"
@@ -543,8 +543,8 @@ namespace RalleVik.InventoryManagement
 
             List<DocmoQueryOptions> queryOptionsCollection = new List<DocmoQueryOptions>()
             {
-                queryOptionsGmSalesProjectionDataUpdateTemp,
-                queryOptionsGmSalesProjectionDataSave
+                queryOptionsOtbSalesDataUpdateTemp,
+                queryOptionsOtbSalesDataSave
             };
             await dbAccessor.UpdateAsync(queryOptionsCollection);
         }
@@ -625,7 +625,7 @@ namespace RalleVik.InventoryManagement
                 tempTableQuery.Append(";");
             }
 
-            DocmoQueryOptions queryOptionsGmSalesProjectionDataUpdateTemp = new DocmoQueryOptions()
+            DocmoQueryOptions queryOptionsGroupCategoriesUpdateTemp = new DocmoQueryOptions()
             {
                 QueryString = tempTableQuery.ToString()
             };
@@ -633,7 +633,7 @@ namespace RalleVik.InventoryManagement
             // The group id is passed to the procedure separately as well as being written into
             // each staged row. When the category list is empty, the staged table holds no rows for
             // the group.
-            DocmoQueryOptions queryOptionsGmSalesProjectionDataSave = new DocmoQueryOptions()
+            DocmoQueryOptions queryOptionsGroupAssignmentsSave = new DocmoQueryOptions()
             {
                 IsProcedure = true,
                 QueryString = "SaveCategoryGroupAssignments",
@@ -645,8 +645,8 @@ namespace RalleVik.InventoryManagement
 
             List<DocmoQueryOptions> queryOptionsCollection = new List<DocmoQueryOptions>()
             {
-                queryOptionsGmSalesProjectionDataUpdateTemp,
-                queryOptionsGmSalesProjectionDataSave
+                queryOptionsGroupCategoriesUpdateTemp,
+                queryOptionsGroupAssignmentsSave
             };
 
             await dbAccessor.UpdateAsync(queryOptionsCollection);

@@ -194,8 +194,8 @@ namespace RalleVik.InventoryManagement
             {
                 // A match on name alone counts as a clash, with no store or status filter applied
                 // here.
-                var duplicateCategory = await inventoryManagementService.GetCategoryGroupByGroupNameAsync(categoryGroup.GroupName);
-                if (duplicateCategory != null)
+                var duplicateGroup = await inventoryManagementService.GetCategoryGroupByGroupNameAsync(categoryGroup.GroupName);
+                if (duplicateGroup != null)
                     result.AddError("The group name is already in use. Please try a different one");
             }
 

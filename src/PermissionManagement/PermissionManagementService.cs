@@ -76,10 +76,10 @@ namespace RalleVik.PermissionManagement
             foreach (var p in permissions.Where(p => !string.IsNullOrWhiteSpace(p.PermittedRoleNamesStr)))
             {
                 p.PermittedRoles = new List<Role>();
-                var permissionNames = p.PermittedRoleNamesStr.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+                var roleNames = p.PermittedRoleNamesStr.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList();
                 // Role names are matched exactly and case-sensitively after splitting on commas,
                 // so "Admin, Sales" would look for " Sales" with a leading space and find nothing.
-                p.PermittedRoles.AddRange(roles.Where(r => permissionNames.Any(pn => pn == r.RoleName)).ToList());
+                p.PermittedRoles.AddRange(roles.Where(r => roleNames.Any(rn => rn == r.RoleName)).ToList());
             }
         }
 
