@@ -340,12 +340,11 @@ namespace RalleVik.AccountManagement
                     Dispatcher.Invoke(() =>
                     {
                         this.Users = new ObservableCollection<User>(getUsersTask.Result);
-                        var getUserStoreDepartments = getUserStoreDepartmentsTask.Result;
                         this.stores = getStoresTask.Result;
                         this.departments = getDepartmentsTask.Result;
                         // Must run before SelectedUser is set, because the SelectedUser setter
                         // reads the mapping dictionary.
-                        CreateUserStoreDepartmentMappingsDictionary(getUserStoreDepartments);
+                        CreateUserStoreDepartmentMappingsDictionary(getUserStoreDepartmentsTask.Result);
                         this.SelectedUser = this.Users.FirstOrDefault();
                         eventAggregator.Publish<HideBusyEvent>(null);
                     });
@@ -377,9 +376,7 @@ namespace RalleVik.AccountManagement
                 Dispatcher.Invoke(() =>
                 {
                     this.Users = new ObservableCollection<User>(getUsersTask.Result);
-                    var getUserStoreDepartments = getUserStoreDepartmentsTask.Result;
-
-                    CreateUserStoreDepartmentMappingsDictionary(getUserStoreDepartments);
+                    CreateUserStoreDepartmentMappingsDictionary(getUserStoreDepartmentsTask.Result);
                     // Users was just replaced, so the old selected object is swapped for its
                     // reloaded copy by id; if the id is gone the selection becomes null.
                     if (SelectedUser != null)
