@@ -7,8 +7,7 @@ namespace RalleVik.SalesManagement
     /// A vehicle sale record that tracks the back-office steps and the net cash received for a
     /// financed deal.
     /// </summary>
-    public class
-        CitSalesEntry : VehicleSalesEntry
+    public class CitSalesEntry : VehicleSalesEntry
     {
         private string citFinanceSource;
         private double citFinancedAmount;
